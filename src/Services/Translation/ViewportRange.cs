@@ -1,0 +1,9 @@
+using System.Text.Json;
+using NxReader.Core.Models;
+
+namespace NxReader.Core.Services.Translation;
+
+/// <summary>
+/// A pair of paragraph indexes, top and bottom.
+/// </summary>
+public record ViewportRange(int TopParaIdx, int BottomParaIdx);
