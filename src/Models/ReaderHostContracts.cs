@@ -2,16 +2,6 @@ using System.Text.Json.Serialization;
 
 namespace NxReader.Core.Models;
 
-public enum ReaderRouteSyncTarget
-{
-    /// <summary>
-    /// Default value, so a zeroed plan means no sync.
-    /// </summary>
-    None,
-    ContentReader,
-    GetbooksReader,
-}
-
 public readonly record struct ReaderRouteSyncPlan(
     ReaderRouteSyncTarget Target,
     string Route,

@@ -225,9 +225,9 @@ public sealed class ReadProgressService : IReadProgressService
                     // chapter-relative.
                     int absStart = bookMode ? range.start + start : start;
                     result.Add(new ReadSegment(
-                        position: absStart / denominator,
-                        width: (i - start) / denominator,
-                        readCount: curVal));
+                        Start: absStart / denominator,
+                        Width: (i - start) / denominator,
+                        ReadCount: curVal));
                 }
 
                 start = i;

@@ -1,5 +1,3 @@
-using NxReader.Core.Common;
-
 namespace NxReader.Core.Services.Translation;
 
 /// <summary>
