@@ -83,8 +83,8 @@ public sealed class JsonReadingStyleStore : IReadingStyleService
 
     private async Task<ReadingStyleSettings> LoadCoreAsync(CancellationToken ct)
     {
-        // After the first load the file is never read again, so outside edits to it are not picked
-        // up.
+        // After the first successful load the file is never read again, so outside edits to it are
+        // not picked up.
         if (_cache is not null)
             return _cache;
 
@@ -103,11 +103,11 @@ public sealed class JsonReadingStyleStore : IReadingStyleService
             // A JSON null literal deserializes to null and is replaced by the defaults.
             _cache = NormalizeLegacyDefaults(settings ?? ReadingStyleSettings.Default);
         }
-        catch
+        catch (Exception ex) when (ex is not OperationCanceledException)
         {
-            // Any read or parse failure falls back to the defaults and leaves the file on disk
-            // untouched.
-            _cache = ReadingStyleSettings.Default;
+            // Any read or parse failure falls back to the defaults, uncached so a later load reads
+            // the file again, and leaves the file on disk untouched. Cancellation reaches the caller.
+            return ReadingStyleSettings.Default;
         }
 
         return _cache;

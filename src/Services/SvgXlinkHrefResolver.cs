@@ -14,8 +14,9 @@ public static class SvgXlinkHrefResolver
             match =>
             {
                 string href = match.Groups[1].Value;
-                // Absolute, data and root-relative links are left unchanged.
-                if (href.StartsWith("http:", StringComparison.OrdinalIgnoreCase) ||
+                // Absolute, data, root-relative and in-document fragment links are left unchanged.
+                if (href.StartsWith('#') ||
+                    href.StartsWith("http:", StringComparison.OrdinalIgnoreCase) ||
                     href.StartsWith("https:", StringComparison.OrdinalIgnoreCase) ||
                     href.StartsWith("data:", StringComparison.OrdinalIgnoreCase) ||
                     href.StartsWith('/'))

@@ -13,11 +13,13 @@ public sealed class TranslationTriggerGate
         // token is observed.
         int version = Interlocked.Increment(ref _currentVersion);
         CancellationTokenSource cts = new();
+        // Read before the swap: a concurrent Begin or CancelCurrent may dispose cts right after it.
+        CancellationToken token = cts.Token;
         CancellationTokenSource? previous = Interlocked.Exchange(ref _currentCts, cts);
         // The replaced source is cancelled and disposed; leases keep only its token.
         previous?.Cancel();
         previous?.Dispose();
-        return new TranslationTriggerLease(version, cts.Token);
+        return new TranslationTriggerLease(version, token);
     }
 
     public bool IsCurrent(int version)

@@ -59,9 +59,9 @@ public class EpubAndContentTests
     [Fact]
     public void SvgXlinkHref_ResolvesRelativeLinksOnly()
     {
-        string html = "<image xlink:href=\"img/a.png\"/><image xlink:href=\"https://x/b.png\"/><image xlink:href=\"/c.png\"/>";
+        string html = "<image xlink:href=\"img/a.png\"/><image xlink:href=\"https://x/b.png\"/><image xlink:href=\"/c.png\"/><use xlink:href=\"#s\"/>";
         Assert.Equal(
-            "<image xlink:href=\"/epub/k/OEBPS/img/a.png\"/><image xlink:href=\"https://x/b.png\"/><image xlink:href=\"/c.png\"/>",
+            "<image xlink:href=\"/epub/k/OEBPS/img/a.png\"/><image xlink:href=\"https://x/b.png\"/><image xlink:href=\"/c.png\"/><use xlink:href=\"#s\"/>",
             SvgXlinkHrefResolver.Resolve(html, "/epub/k/OEBPS"));
     }
 
