@@ -1,4 +1,3 @@
-using System.Text.Json;
 using NxReader.Core.Contracts;
 using NxReader.Core.Models;
 
@@ -196,16 +195,16 @@ public sealed class ReadProgressService : IReadProgressService
             (int pageStart, int pageSpan) = CfiFragment.CalcPageCount(
                 f.StartCfi, f.EndCfi, pages);
             // A fragment with read count 0 or less still marks its pages as read once.
-            int opacity = f.ReadCount > 0 ? f.ReadCount : 1;
+            int readCount = f.ReadCount > 0 ? f.ReadCount : 1;
 
             // Overlapping fragments keep the highest read count per page rather than summing, so
             // re-reading a passage never exceeds its own count.
             for (int p = pageStart; p < pageStart + pageSpan && p < pageCount; p++)
-                pageMax[p] = Math.Max(pageMax[p], opacity);
+                pageMax[p] = Math.Max(pageMax[p], readCount);
         }
 
         // 扫描相同值的连续段合并为 ReadSegment
-        double denominator = bookMode ? (double)pagination.TotalPages : pageCount;
+        double denominator = bookMode ? pagination.TotalPages : pageCount;
 
         int start = -1;
         int curVal = 0;
