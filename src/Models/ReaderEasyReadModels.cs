@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using NxReader.Core.Services;
 
 namespace NxReader.Core.Models;
 

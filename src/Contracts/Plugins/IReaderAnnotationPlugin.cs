@@ -11,7 +11,7 @@ public interface IReaderAnnotationPlugin
     /// Calls the translation API for all words in <paramref name="text"/>.
     /// Returns a dictionary keyed by normalized word form.
     /// </summary>
-    Task<Dictionary<string, NxReader.Core.Models.AnnotationWordResult>> TranslateWordsAsync(
+    Task<Dictionary<string, AnnotationWordResult>> TranslateWordsAsync(
         string text, string sourceLang, string targetLang, CancellationToken ct = default);
 
     /// <summary>

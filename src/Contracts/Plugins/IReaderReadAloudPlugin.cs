@@ -1,5 +1,3 @@
-using NxReader.Core.Models;
-
 namespace NxReader.Core.Contracts.Plugins;
 
 public interface IReaderReadAloudPlugin

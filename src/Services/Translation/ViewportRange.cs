@@ -1,6 +1,3 @@
-using System.Text.Json;
-using NxReader.Core.Models;
-
 namespace NxReader.Core.Services.Translation;
 
 /// <summary>
